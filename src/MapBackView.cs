@@ -45,6 +45,17 @@ namespace Game.Main.View
     }
 
     protected override void OnLoaded() {
+      sky = GetChild("Sky").GetComponent<Image>();
+      mask = GetChild("Mask").GetComponent<Image>();
+      scrollArea = GetChild("ScrollArea");
+      scrollRect = scrollArea.GetComponent<ScrollRect>();
+      scrollRect.onValueChanged.AddListener(OnScrollRectValueChange);
+      light = GetChild("ScrollArea/BtnLight/Light").gameObject;
+      light.SetActive(SaveManager.Instance.IsMapViewLampOpen);
+      UIEventSystem.Get(GetChild("ScrollArea/BtnLight").gameObject)
+        .AddEventListener(EventTriggerType.PointerClick, OnBtnLightClick);
+      int hour = System.DateTime.Now.Hour;
+      IsSunVisibled(6 <= hour && hour < 18);
       GameObject btnAObj = GetChild("BtnA").gameObject;
       AddButtonScript(btnAObj);
       GameObject btnBObj = GetChild("BtnB").gameObject;
