@@ -23,8 +23,8 @@ namespace Game.Main.View
     private Image mask;
     private Image sky;
     private ScrollRect scrollRect;
-    private float leftBorad;
-    private float rightBoard;
+    private float leftBorder;
+    private float rightBorder;
     private GameObject btnReset;
     private Transform btnResetIcon;
     private Image btnResetBG;
@@ -97,11 +97,11 @@ namespace Game.Main.View
         clr.OCPurchaseView(true, true);
       });
 
-      // The scroll bounds widen with aspect ratio. At 16:9 (about 1.78), leftBorad is about -0.089
-      // and rightBoard about 1.089, so the map may overscroll slightly past each edge.
+      // The scroll bounds widen with aspect ratio. At 16:9 (about 1.78), leftBorder is about -0.089
+      // and rightBorder about 1.089, so the map may overscroll slightly past each edge.
       float barScale = (float)Screen.width / Screen.height;
-      leftBorad = -0.05f * barScale;
-      rightBoard = 1 + 0.05f * barScale;
+      leftBorder = -0.05f * barScale;
+      rightBorder = 1 + 0.05f * barScale;
 
       AudioManager.Instance.PlayMusic("music_main_scene");
     }
@@ -131,15 +131,15 @@ namespace Game.Main.View
     }
 
     /// <summary>
-    /// Keeps the horizontal position within leftBorad..rightBoard. Writing the position back may
+    /// Keeps the horizontal position within leftBorder..rightBorder. Writing the position back may
     /// raise this event again, which then stays inside the bounds and changes nothing.
     /// </summary>
     public void OnScrollRectValueChange(Vector2 val) {
-      if (val.x < leftBorad) {
-        scrollRect.horizontalNormalizedPosition = leftBorad;
+      if (val.x < leftBorder) {
+        scrollRect.horizontalNormalizedPosition = leftBorder;
       }
-      else if (val.x > rightBoard) {
-        scrollRect.horizontalNormalizedPosition = rightBoard;
+      else if (val.x > rightBorder) {
+        scrollRect.horizontalNormalizedPosition = rightBorder;
       }
     }
 
