@@ -55,7 +55,7 @@ namespace Game.Main.View
       UIEventSystem.Get(GetChild("ScrollArea/BtnLight").gameObject)
         .AddEventListener(EventTriggerType.PointerClick, OnBtnLightClick);
       int hour = System.DateTime.Now.Hour;
-      IsSunVisibled(6 <= hour && hour < 18);
+      SetSunVisible(6 <= hour && hour < 18);
       GameObject btnAObj = GetChild("BtnA").gameObject;
       AddButtonScript(btnAObj);
       GameObject btnBObj = GetChild("BtnB").gameObject;
@@ -112,13 +112,13 @@ namespace Game.Main.View
       SaveManager.Instance.IsMapViewLampOpen = light.activeSelf;
     }
 
-    private void IsSunVisibled(bool val) {
+    private void SetSunVisible(bool val) {
       isSun = val;
       if (val) {
         sky.color = new Color32(125, 174, 244, 255);
-        GameObject shine = scrollArea.Find("Sun").gameObject;
-        shine.AddComponent<MapViewSunMoon>();
-        shine.SetActive(true);
+        GameObject sun = scrollArea.Find("Sun").gameObject;
+        sun.AddComponent<MapViewSunMoon>();
+        sun.SetActive(true);
         scrollArea.Find("Moon").gameObject.SetActive(false);
       }
       else {
