@@ -99,9 +99,9 @@ namespace Game.Main.View
 
       // The scroll bounds widen with aspect ratio. At 16:9 (about 1.78), leftBorder is about -0.089
       // and rightBorder about 1.089, so the map may overscroll slightly past each edge.
-      float barScale = (float)Screen.width / Screen.height;
-      leftBorder = -0.05f * barScale;
-      rightBorder = 1 + 0.05f * barScale;
+      float aspectRatio = (float)Screen.width / Screen.height;
+      leftBorder = -0.05f * aspectRatio;
+      rightBorder = 1 + 0.05f * aspectRatio;
 
       AudioManager.Instance.PlayMusic("music_main_scene");
     }
