@@ -36,10 +36,10 @@ namespace Game.Main.View
     private float rotateTime = 0f;
     private bool isSun;
     private GameObject light;
-    private Game.Manager.AudioPlayer resetAudioPlayer;
+    private AudioPlayer resetAudioPlayer;
 
     public MapBackView(SceneController clr) : base("prefabs/ui/mapview",
-      Singleton<Game.Manager.UIManager>.Instance.uiLayer) {
+      Singleton<UIManager>.Instance.uiLayer) {
       viewName = "MapView";
       this.clr = clr;
     }
